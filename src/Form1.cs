@@ -309,6 +309,10 @@ namespace HRPhotoConvert
 
                             foreach (var h in hotels)
                             {
+                                // Sorting by file name picks an ordinal-insensitive,
+                                // culture-aware first name as the title picture. The same order
+                                // sets Status, TitlePic and the later copy order.
+                                h.Photos.Sort((x, y) => x.PhotoTitle.CompareTo(y.PhotoTitle));
                                 for (int i = 0; i < h.Photos.Count; i++)
                                 {
                                     var p = h.Photos[i];
@@ -322,10 +326,8 @@ namespace HRPhotoConvert
                                     cmd.Parameters[3].Value = p.WebPath.Replace(mapPath, string.Empty);
                                     cmd.Parameters[4].Value = p.PhotoTitle;
                                     cmd.Parameters[5].Value = p.PhotoType;
-                                    // Status is 1 only for the first photo of each hotel in
-                                    // file-listing order. All the others get 0. This order is
-                                    // taken before the sort below, so the photo flagged here can
-                                    // differ from the one chosen as TitlePic.
+                                    // Status is 1 only for the first photo of each hotel, the
+                                    // one chosen as TitlePic below. All the others get 0.
                                     cmd.Parameters[6].Value = i == 0 ? 1 : 0;
                                     cmd.Parameters[7].Value = p.CreateBy;
                                     cmd.Parameters[8].Value = p.CreateDate;
@@ -344,12 +346,6 @@ namespace HRPhotoConvert
                             {
                                 if (h.Photos.Count > 0)
                                 {
-                                    // Sorting by file name picks an ordinal-insensitive,
-                                    // culture-aware first name as the title picture. This sort
-                                    // runs after the Gen_Photo inserts, so it changes only the
-                                    // TitlePic choice and the later copy order, not the stored
-                                    // Status flags.
-                                    h.Photos.Sort((x, y) => x.PhotoTitle.CompareTo(y.PhotoTitle));
                                     cmd.Parameters[0].Value = h.Photos[0].WebPath.Replace(mapPath, string.Empty);
                                     cmd.Parameters[1].Value = h.HotelID;
                                     cmd.ExecuteNonQuery();
@@ -415,9 +411,9 @@ namespace HRPhotoConvert
                         {
                             // The Bitmap is loaded from the copied file rather than the old one,
                             // so the thumbnail matches what the web system serves.
-                            var img = new Bitmap(p.NewPath);
+                            var img = new Bitmap(Path.GetFullPath(p.NewPath));
                             var smallImg = img.Thumbnail(140, 100, ThumbnailMode.Proportion);
-                            smallImg.Save(small);
+                            smallImg.Save(Path.GetFullPath(small));
                             smallImg.Dispose();
                             img.Dispose();
                         }
@@ -434,11 +430,11 @@ namespace HRPhotoConvert
                         var small = AddSuffixBefore(p.NewPath, "S_");
                         if (!File.Exists(small))
                         {
-                            using (var img = new Bitmap(p.NewPath))
+                            using (var img = new Bitmap(Path.GetFullPath(p.NewPath)))
                             {
                                 using (var smallImg = img.Thumbnail(140, 100, ThumbnailMode.Proportion))
                                 {
-                                    smallImg.Save(small);
+                                    smallImg.Save(Path.GetFullPath(small));
                                 }
                             }
 
