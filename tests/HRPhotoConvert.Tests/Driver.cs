@@ -31,7 +31,7 @@ namespace HRPhotoConvert.Tests
         /// Clicks the button, then pumps messages until a message box has been shown and closed or
         /// answer has taken another modal form; gives "caption: text" of the message box.
         /// </summary>
-        public static string Click(Form form, string button, Func<Form, bool> answer = null)
+        public static string Click(Form form, string button, Action<Form> answer = null)
         {
             string seen = null;
             using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
@@ -46,8 +46,9 @@ namespace HRPhotoConvert.Tests
                             seen = open.Text + ": " + text;
                             open.Close();
                         }
-                        else if (open != form && answer != null && answer(open))
+                        else if (open != form && answer != null)
                         {
+                            answer(open);
                             seen = string.Empty;
                         }
                     }

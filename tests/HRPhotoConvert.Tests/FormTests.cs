@@ -154,12 +154,7 @@ namespace HRPhotoConvert.Tests
                 var chosen = Path.Combine(temp, field);
                 Directory.CreateDirectory(chosen);
                 dialog.SelectedPath = chosen;
-                Driver.Click(form, button, open =>
-                {
-                    var ok = open.Controls.OfType<Button>().Single(b => b.Text == "OK");
-                    ok.PerformClick();
-                    return true;
-                });
+                Driver.Click(form, button, open => open.Controls.OfType<Button>().Single(b => b.Text == "OK").PerformClick());
                 Assert.Equal(chosen, Driver.Find<TextBox>(form, field).Text);
             }
         }
