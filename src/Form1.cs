@@ -267,6 +267,8 @@ namespace HRPhotoConvert
                     // however, leaves the database changes committed.
                     using (var tran = new TransactionScope(TransactionScopeOption.RequiresNew, new TimeSpan(5, 0, 0)))
                     {
+                        // The connection was opened before the scope, so it joins it here.
+                        cnn.EnlistTransaction(Transaction.Current);
 
                         // The map HTML is appended, not replaced. Running the conversion twice
                         // adds the same img tags a second time. Convert to nvarchar(max) lets the

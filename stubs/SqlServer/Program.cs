@@ -1,6 +1,7 @@
 // Stand-in for Microsoft SQL Server, which can't be had on this machine. It speaks the part of
-// TDS 7.4 that System.Data.SqlClient uses (PRELOGIN, LOGIN7, SQL batch, RPC sp_executesql) and
-// hands the statements on to SQLite, translating the T-SQL that HRPhotoConvert sends.
+// TDS 7.4 that System.Data.SqlClient uses (PRELOGIN, LOGIN7, SQL batch, RPC sp_executesql, and
+// begin, commit and rollback of a transaction) and hands the statements on to SQLite, translating
+// the T-SQL that HRPhotoConvert sends.
 // Usage: SqlServer <port> <database file> [SQL files to run when the database file is new]
 using System.Globalization;
 using System.Net;
@@ -38,6 +39,7 @@ static void Serve(TcpClient client, string database)
     using var db = Open(database);
     using var stream = client.GetStream();
     using var _ = client;
+    long transaction = 0;
     try
     {
         while (true)
@@ -59,6 +61,7 @@ static void Serve(TcpClient client, string database)
                         break;
                     case 0x03: Rpc(w, db, message); break;
                     case 0x06: Tds.WriteDone(w, Tds.Done, 0x20, null); break;
+                    case 0x0E: Transaction(w, db, message, ref transaction); break;
                     default: throw new NotSupportedException($"TDS message type 0x{type:X2}");
                 }
             }
@@ -151,6 +154,20 @@ static void Rpc(BinaryWriter w, SqliteConnection db, byte[] message)
     w.Write(Tds.ReturnStatus);
     w.Write(0);
     Tds.WriteDone(w, Tds.DoneProc, 0, null);
+}
+
+// Transaction manager request: 5 begins, 7 commits and 8 rolls back the connection's transaction,
+// which the client then names by the 8-byte descriptor of the ENVCHANGE.
+static void Transaction(BinaryWriter w, SqliteConnection db, byte[] message, ref long transaction)
+{
+    var request = BitConverter.ToUInt16(message, BitConverter.ToInt32(message, 0));
+    var sql = request switch { 5 => "BEGIN", 7 => "COMMIT", 8 => "ROLLBACK", _ => throw new NotSupportedException($"Transaction request {request} is not served.") };
+    using (var cmd = new SqliteCommand(sql, db))
+        cmd.ExecuteNonQuery();
+    byte[] descriptor = [8, .. BitConverter.GetBytes(request == 5 ? ++transaction : transaction)];
+    if (request == 5) Tds.WriteEnvChange(w, 8, descriptor, [0]);
+    else Tds.WriteEnvChange(w, (byte)(request == 7 ? 9 : 10), [0], descriptor);
+    Tds.WriteDone(w, Tds.Done, 0, null);
 }
 
 static object ReadValue(byte[] m, ref int p)

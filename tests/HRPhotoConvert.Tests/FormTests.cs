@@ -118,6 +118,21 @@ namespace HRPhotoConvert.Tests
         }
 
         [Fact]
+        public void DoConvertUndoesEveryDatabaseChangeWhenAStepFails()
+        {
+            using (var db = Prepare())
+            {
+                // The room photo insert, the last database step, is refused.
+                db.Sql("CREATE TRIGGER NoRoomPhotos BEFORE INSERT ON Gen_Photo WHEN NEW.RoomID IS NOT NULL BEGIN SELECT RAISE(ABORT, 'refused'); END");
+                Assert.StartsWith("Error: ", Driver.Click(form, "btnDoConvert"));
+
+                Assert.Equal(new string[] { null, null, null, null },
+                    db.Sql("SELECT Transportation, TransportationCS, TransportationCT, TitlePic FROM Gen_Hotels").Single());
+                Assert.Empty(db.Sql("SELECT PhotoID FROM Gen_Photo"));
+            }
+        }
+
+        [Fact]
         public void DoConvertAsksForEachFieldInTurn()
         {
             Fill("", "app", "site", "name");
