@@ -109,9 +109,10 @@ namespace HRPhotoConvert
                         webSitePath += "\\UplodeFiles\\image\\";
                         mapPath = string.Format("/{0}/UplodeFiles/image/", textWebSiteName.Text.Trim());
                         onlyCopyFiles = checkOnlyFiles.Checked;
-                        // The work runs off the UI thread so the form stays responsive. DoConvert
-                        // disables the inputs itself, so a second click can slip through before it
-                        // does.
+                        // The work runs off the UI thread so the form stays responsive. The button
+                        // is disabled here, before the thread starts, so a second click can't start
+                        // a second run.
+                        btnDoConvert.Enabled = false;
                         new Thread(DoConvert).Start();
                     }
                 }
@@ -286,7 +287,7 @@ namespace HRPhotoConvert
                                 var loc = string.Empty;
                                 foreach (var p in h.Maps)
                                 {
-                                    loc += string.Format("<br /><img src='{0}' alt='' />", p.WebPath);
+                                    loc += string.Format("<br /><img src='{0}' alt='' />", System.Net.WebUtility.HtmlEncode(p.WebPath));
                                 }
 
                                 cmd.Parameters[0].Value = loc;
@@ -413,11 +414,9 @@ namespace HRPhotoConvert
                         {
                             // The Bitmap is loaded from the copied file rather than the old one,
                             // so the thumbnail matches what the web system serves.
-                            var img = new Bitmap(Path.GetFullPath(p.NewPath));
-                            var smallImg = img.Thumbnail(140, 100, ThumbnailMode.Proportion);
-                            smallImg.Save(Path.GetFullPath(small));
-                            smallImg.Dispose();
-                            img.Dispose();
+                            using (var img = new Bitmap(Path.GetFullPath(p.NewPath)))
+                            using (var smallImg = img.Thumbnail(140, 100, ThumbnailMode.Proportion))
+                                smallImg.Save(Path.GetFullPath(small));
                         }
                     }
                 }
