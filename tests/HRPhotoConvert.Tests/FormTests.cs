@@ -97,6 +97,13 @@ namespace HRPhotoConvert.Tests
             Assert.Equal(new Size(140, 70), SizeOf(Path.Combine(image, "RoomPhoto", "S_r1.jpg")));
         }
 
+        private static void AssertDatabaseUntouched(StandIn db)
+        {
+            Assert.Equal(new string[] { null, null, null, null },
+                db.Sql("SELECT Transportation, TransportationCS, TransportationCT, TitlePic FROM Gen_Hotels").Single());
+            Assert.Empty(db.Sql("SELECT PhotoID FROM Gen_Photo"));
+        }
+
         [Fact]
         public void DoConvert()
         {
@@ -126,9 +133,7 @@ namespace HRPhotoConvert.Tests
                 db.Sql("CREATE TRIGGER NoRoomPhotos BEFORE INSERT ON Gen_Photo WHEN NEW.RoomID IS NOT NULL BEGIN SELECT RAISE(ABORT, 'refused'); END");
                 Assert.StartsWith("Error: ", Driver.Click(form, "btnDoConvert"));
 
-                Assert.Equal(new string[] { null, null, null, null },
-                    db.Sql("SELECT Transportation, TransportationCS, TransportationCT, TitlePic FROM Gen_Hotels").Single());
-                Assert.Empty(db.Sql("SELECT PhotoID FROM Gen_Photo"));
+                AssertDatabaseUntouched(db);
             }
         }
 
@@ -154,9 +159,7 @@ namespace HRPhotoConvert.Tests
                 Assert.Equal("Success: Convert success.", Driver.Click(form, "btnDoConvert"));
 
                 AssertFilesCopied();
-                Assert.Equal(new string[] { null, null, null, null },
-                    db.Sql("SELECT Transportation, TransportationCS, TransportationCT, TitlePic FROM Gen_Hotels").Single());
-                Assert.Empty(db.Sql("SELECT PhotoID FROM Gen_Photo"));
+                AssertDatabaseUntouched(db);
             }
         }
 
