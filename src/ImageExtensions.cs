@@ -35,7 +35,7 @@ namespace HRPhotoConvert
         /// <param name="mode">生成模式</param>
         public static Image Thumbnail(this Image image, int width, int height, int offsetX, int offsetY, ThumbnailMode mode)
         {
-            int smallWidth = image.Width, smallHeight = image.Height, mWidth = width, mHeight = height;
+            int sourceWidth = image.Width, sourceHeight = image.Height, thumbnailWidth = width, thumbnailHeight = height;
 
             switch (mode)
             {
@@ -43,28 +43,28 @@ namespace HRPhotoConvert
                 case ThumbnailMode.Proportion:
                     // Scales the shorter side to keep the aspect ratio, e.g. 400x300 into 100x100
                     // gives 100x75; a zero source dimension throws on division.
-                    if (smallWidth > smallHeight) { mHeight = (int)(smallHeight * ((decimal)mWidth / smallWidth)); }
-                    else { mWidth = (int)(smallWidth * ((decimal)mHeight / smallHeight)); }
+                    if (sourceWidth > sourceHeight) { thumbnailHeight = (int)(sourceHeight * ((decimal)thumbnailWidth / sourceWidth)); }
+                    else { thumbnailWidth = (int)(sourceWidth * ((decimal)thumbnailHeight / sourceHeight)); }
                     break;
                 // 根据裁切大小生成缩略图
                 case ThumbnailMode.Cut:
                     // Copies a width by height region from the offset without scaling, so output
                     // pixels match source pixels one to one.
-                    smallWidth = mWidth; smallHeight = mHeight;
+                    sourceWidth = thumbnailWidth; sourceHeight = thumbnailHeight;
                     break;
                 // 直接生成缩略图
                 case ThumbnailMode.Absolute: break;
             }
 
             // The caller owns the returned bitmap and must dispose it.
-            var bitmap = new Bitmap(mWidth, mHeight);
+            var bitmap = new Bitmap(thumbnailWidth, thumbnailHeight);
             using (var graphics = Graphics.FromImage(bitmap))
             {
                 try
                 {
                     graphics.SmoothingMode = SmoothingMode.HighQuality;
                     graphics.CompositingQuality = CompositingQuality.HighQuality;
-                    graphics.DrawImage(image, new Rectangle(0, 0, mWidth, mHeight), offsetX, offsetY, smallWidth, smallHeight, GraphicsUnit.Pixel);
+                    graphics.DrawImage(image, new Rectangle(0, 0, thumbnailWidth, thumbnailHeight), offsetX, offsetY, sourceWidth, sourceHeight, GraphicsUnit.Pixel);
                 }
                 finally
                 {
