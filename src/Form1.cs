@@ -29,14 +29,14 @@ namespace HRPhotoConvert
         }
 
         /// <summary>
-        /// Inserts the suffix before the file name part of a path. For example, "C:\a\b.jpg" with
+        /// Inserts the prefix before the file name part of a path. For example, "C:\a\b.jpg" with
         /// "S_" gives "C:\a\S_b.jpg". A path with no backslash just gets the prefix.
         /// </summary>
-        private string AddSuffixBefore(string path, string suffix)
+        private string AddFileNamePrefix(string path, string prefix)
         {
             var p = path.LastIndexOf('\\');
-            if (p == -1) return suffix + path;
-            return path.Insert(p + 1, suffix);
+            if (p == -1) return prefix + path;
+            return path.Insert(p + 1, prefix);
         }
 
         private string hrConnectionString;
@@ -406,7 +406,7 @@ namespace HRPhotoConvert
                     {
                         CreateFolder(p.NewPath);
                         File.Copy(p.OldPath, p.NewPath, true);
-                        var small = AddSuffixBefore(p.NewPath, "S_");
+                        var small = AddFileNamePrefix(p.NewPath, "S_");
                         // An existing thumbnail is kept, so a re-run does not regenerate it even
                         // if the source photo has changed. Thumbnails are made for photos only,
                         // never for location maps.
@@ -428,7 +428,7 @@ namespace HRPhotoConvert
                         CreateFolder(p.NewPath);
                         File.Copy(p.OldPath, p.NewPath, true);
 
-                        var small = AddSuffixBefore(p.NewPath, "S_");
+                        var small = AddFileNamePrefix(p.NewPath, "S_");
                         if (!File.Exists(small))
                         {
                             using (var img = new Bitmap(Path.GetFullPath(p.NewPath)))
