@@ -121,7 +121,7 @@ namespace HRPhotoConvert
 
         private void DoConvert()
         {
-            var cnn = default(SqlConnection);
+            SqlConnection cnn = null;
             btnDoConvert.Text = "Converting...";
             btnDoConvert.Enabled = false;
             btnTestHRConnection.Enabled = false;
